@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// This component defines no behaviour of its own.
+/// </summary>
+public class MenuManager : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
