@@ -26,6 +26,8 @@ public class LevelManager : MonoBehaviour
         {
             UserPrefs.Load();
         }
+        // The quests are read from the loaded game before the quest panels first show.
+        SingletonForScripts<QuestManager>.Instance.setQuest();
         // Start_Xp needs UserPrefs to be loaded first because it indexes the XP table by the saved
         // level.
         Start_Xp();

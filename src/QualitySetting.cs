@@ -1,0 +1,4 @@
+public class QualitySetting : SingletonForScripts<QualitySetting>
+{
+    public bool Blood = true;
+}
