@@ -26,7 +26,7 @@ public class LevelManager : MonoBehaviour
         {
             UserPrefs.Load();
         }
-        // The quests are read from the loaded game before the quest panels first show.
+        // The quests are read once the saved game is loaded; QuestStats shows them when it starts.
         SingletonForScripts<QuestManager>.Instance.setQuest();
         // Start_Xp needs UserPrefs to be loaded first because it indexes the XP table by the saved
         // level.
