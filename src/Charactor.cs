@@ -277,19 +277,19 @@ public class Charactor: Animal {
 
 	public void JoinClan(){
 		// The same random name is used for both the object and the Controller; the save key is
-		// this object's name plus 1..14, so two recruits can share a key.
+		// this object's name plus a new GUID, so each recruit keeps its own.
 		string Name = Constants.Lion_Names[Random.Range(0,Constants.Lion_Names.Length)];
 	if(GetComponent<Controller>().isFemale == false){
 			GameObject Lion = (GameObject)Instantiate(Resources.Load("Prefabs/LionPartner"),transform.position,transform.rotation);
 			Lion.GetComponent<Controller>().Name = Name; 
 			Lion.name = Name;
-			Lion.GetComponent<Controller>().DataKey = gameObject.name + Random.Range(1,15);
+			Lion.GetComponent<Controller>().DataKey = gameObject.name + System.Guid.NewGuid();
 			Lion.GetComponent<Controller>().SaveData();
 		}else if(GetComponent<Controller>().isFemale){
 			GameObject Lioness = (GameObject)Instantiate(Resources.Load("Prefabs/lionessPartner"),transform.position,transform.rotation);
 			Lioness.GetComponent<Controller>().Name = Name; 
 			Lioness.name = Name;
-			Lioness.GetComponent<Controller>().DataKey = gameObject.name + Random.Range(1,15);
+			Lioness.GetComponent<Controller>().DataKey = gameObject.name + System.Guid.NewGuid();
 			Lioness.GetComponent<Controller>().SaveData();
 		}
 		// The player is saved after the partner so the new clan member is kept.
@@ -345,7 +345,7 @@ public class Charactor: Animal {
 			 SingletonForScripts<SoundManager>.Instance.playAnimalSound("Rhino");
 		}
 
-		if(gameObject.name.Contains("Lion")){
+		if(gameObject.name.Contains("Lioness")){
 			 SingletonForScripts<SoundManager>.Instance.playAnimalSound("Lioness");
 		}
 

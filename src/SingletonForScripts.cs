@@ -29,13 +29,17 @@ public class SingletonForScripts<T> : MonoBehaviour where T : Component
     }
 
     /// <summary>
-    /// The first instance to wake becomes _instance. Later copies are not destroyed.
+    /// The first instance to wake becomes _instance. Later copies are destroyed.
     /// </summary>
     public virtual void Awake()
     {
         if (_instance == null)
         {
             _instance = this as T;
+        }
+        else if (_instance != this)
+        {
+            Destroy(gameObject);
         }
     }
 }

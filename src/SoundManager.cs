@@ -128,8 +128,7 @@ public class SoundManager : SingletonForScripts<SoundManager>
             case "QuestComplete":
                 if (!gamePlayEffectsSource.isPlaying)
                 {
-                    // Quest completion plays the level-up clip.
-                    gamePlayEffectsSource.PlayOneShot(levelUp);
+                    gamePlayEffectsSource.PlayOneShot(QuestComplete);
                 }
                 break;
             case "Click":
@@ -305,7 +304,7 @@ public class SoundManager : SingletonForScripts<SoundManager>
                 }
                 break;
             case "Stop":
-                // Clearing the clip does not stop a clip that is already playing.
+                RunAudioSource.Stop();
                 RunAudioSource.clip = null;
                 break;
             case "Buffalo":

@@ -128,7 +128,7 @@ public class JobTests : SceneTest
         Engine.Press(KeyCode.Escape);
         WaitFor("Quest Complete(Clone)");
         Assert.Equal("100 XP", Label("Quest Complete(Clone)"));
-        Assert.Equal("levelUp", Sound.gamePlayEffectsSource.Playing.name);
+        Assert.Equal("QuestComplete", Sound.gamePlayEffectsSource.Playing.name);
         Assert.Contains("GamePlay:QuestCompleted 1", SingletonForScripts<GAManager>.Instance.Events);
         Assert.Equal(100, UserPrefs.CurrentLevelXP);
     }
@@ -185,7 +185,7 @@ public class JobTests : SceneTest
         Assert.Equal("trot", Sound.RunAudioSource.Playing.name);
         Engine.Wait(1);
         Sound.playGameEffectSound("QuestComplete");
-        Assert.Equal("levelUp", Sound.gamePlayEffectsSource.Playing.name);
+        Assert.Equal("QuestComplete", Sound.gamePlayEffectsSource.Playing.name);
     }
 
     [Fact]
@@ -266,6 +266,8 @@ public class JobTests : SceneTest
     public void ADefeatedLionOrLionessJoinsTheClanAsANamedPartner()
     {
         Charactor lion = Get<Charactor>("Lion");
+        // Fifteen more lions of one name, more than the 14 keys they were once given.
+        GameObject[] namesakes = Enumerable.Range(0, 15).Select(i => (GameObject)Object.Instantiate(lion.gameObject)).ToArray();
         lion.JoinClan();
         Get<Charactor>("Lioness").JoinClan();
         Controller[] partners = Object.FindObjectsOfType<Controller>().Where(c => Constants.Lion_Names.Contains(c.Name)).ToArray();
@@ -277,6 +279,13 @@ public class JobTests : SceneTest
         }
         Assert.Equal("Player", PlayerPrefs.GetString("Player"));
         Assert.True(lion == null);
+        foreach (GameObject namesake in namesakes)
+        {
+            namesake.GetComponent<Charactor>().JoinClan();
+        }
+        partners = Object.FindObjectsOfType<Controller>().Where(c => Constants.Lion_Names.Contains(c.Name)).ToArray();
+        Assert.Equal(17, partners.Select(p => p.DataKey).Distinct().Count());
+        Assert.All(partners, p => Assert.Equal(p.Name, PlayerPrefs.GetString(p.DataKey)));
     }
 
     [Fact]
