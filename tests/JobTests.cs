@@ -270,7 +270,8 @@ public class JobTests : SceneTest
         GameObject[] namesakes = Enumerable.Range(0, 15).Select(i => (GameObject)Object.Instantiate(lion.gameObject)).ToArray();
         lion.JoinClan();
         Get<Charactor>("Lioness").JoinClan();
-        Controller[] partners = Object.FindObjectsOfType<Controller>().Where(c => Constants.Lion_Names.Contains(c.Name)).ToArray();
+        Controller[] Partners() => Object.FindObjectsOfType<Controller>().Where(c => Constants.Lion_Names.Contains(c.Name)).ToArray();
+        Controller[] partners = Partners();
         Assert.Equal(new[] { false, true }, partners.Select(p => p.isFemale));
         foreach (Controller partner in partners)
         {
@@ -283,7 +284,7 @@ public class JobTests : SceneTest
         {
             namesake.GetComponent<Charactor>().JoinClan();
         }
-        partners = Object.FindObjectsOfType<Controller>().Where(c => Constants.Lion_Names.Contains(c.Name)).ToArray();
+        partners = Partners();
         Assert.Equal(17, partners.Select(p => p.DataKey).Distinct().Count());
         Assert.All(partners, p => Assert.Equal(p.Name, PlayerPrefs.GetString(p.DataKey)));
     }
