@@ -96,7 +96,7 @@ public class Charactor: Animal {
 			isAttacked = true;
 			setHealth(getHealth() - damageAmount);
 			// Each landed hit gives 3 to 6 XP; Random.Range with ints excludes the upper bound.
-			levelManager.IncreaseInXp((int)Random.Range(3,7));
+			levelManager.IncreaseInXp(Random.Range(3,7));
 			Invoke("ResetHit",1);
 			if(HealthSystem){
 					HealthSystem.transform.GetChild(0).GetComponent<HealthSystem>().SetReferanceHealth(Health,getHealth(),HealthPack,getHealthPack());
@@ -146,7 +146,7 @@ public class Charactor: Animal {
 		 PlaySound();
 		 Start_Helath();
 		  setHealth(getHealth() - damageAmount);
-		  levelManager.IncreaseInXp((int)Random.Range(3,7));
+		  levelManager.IncreaseInXp(Random.Range(3,7));
 		if(HealthSystem){
 					HealthSystem.transform.GetChild(0).GetComponent<HealthSystem>().SetReferanceHealth(Health,getHealth(),HealthPack,getHealthPack());
 				}
