@@ -142,7 +142,7 @@ public class LevelManager : MonoBehaviour
             yield return new WaitForSeconds(1f);
         }
         SingletonForScripts<GAManager>.Instance.LogDesignEvent("GamePlay:LevelUp" + UserPrefs.CurrentLevel);
-        GameObject levelUp = Instantiate(Resources.Load("UI/LevelUp"), Vector3.zero, Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load("UI/LevelUp"), Vector3.zero, Quaternion.identity);
     }
     IEnumerator ShowRateUspopup()
     {
