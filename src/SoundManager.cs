@@ -53,7 +53,6 @@ public class SoundManager : SingletonForScripts<SoundManager>
     public void GetAllOtherSoundEffect()
     {
 
-        AllOtherSoundEffect = new AudioSource[0];
         AllOtherSoundEffect = FindObjectsOfType<AudioSource>();
 
         AllOtherEffectOn_Off(UserPrefs.isSound);
